@@ -40,7 +40,7 @@ namespace GPSmeterPPC
 			}
 			// Only the exact code "PL" gets the fixed link. Every other language takes its website
 			// from LanguageManagerClass.
-			if (ConfigManagerClass.Language.CompareTo("PL") == 0)
+			if (ConfigManagerClass.lang.CompareTo("PL") == 0)
 				PL_label.Text = "http://partnerstore.example";
 			else
 				PL_label.Text = LanguageManagerClass.GetWebsite();

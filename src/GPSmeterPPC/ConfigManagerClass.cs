@@ -6,6 +6,7 @@ using System.IO;
 using OpenNETCF.Windows.Forms;
 using OpenNETCF.Win32;
 using System.Reflection;
+using static GPSmeterPPC.GPSmeterPPC;
 namespace GPSmeterPPC
 {
 	///<Summary>

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using System.Reflection;
 using System.Resources;
 using OpenNETCF;
+using static GPSmeterPPC.GPSmeterPPC;
 
 namespace GPSmeterPPC
 {

@@ -99,6 +99,7 @@ namespace GPSmeterPPC
 
 			updatethread = true;
 			mythread = new System.Threading.Thread(new System.Threading.ThreadStart(Runner));
+			CreateHandle();
 			mythread.Start();
 
 			sform.Close();

@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Threading ;
+using static GPSmeterPPC.GPSmeterPPC;
 
 namespace GPSmeterPPC
 {
@@ -60,6 +61,7 @@ namespace GPSmeterPPC
 			// Must be true before the thread starts, or Runner exits at once.
 			updateme=true;
 			mythread = new Thread(new ThreadStart(Runner));
+			CreateHandle();
 			mythread.Start();
 		}
 		private void SetCheckboxes()

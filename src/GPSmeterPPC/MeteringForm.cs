@@ -6,7 +6,6 @@ using System.ComponentModel;
 using System.Reflection;
 using System.Windows.Forms;
 using OpenNETCF.Windows.Forms;
-using OpenNETCF.Drawing.Imaging;
 using System.Threading;
 // ON 2010-01-03
 // END ON 2010-01-03
@@ -194,6 +193,7 @@ namespace GPSmeterPPC
 			// The thread starts last, after all controls and mf2 exist, because its first pass
 			// invokes WorkerUpdate, which uses them.
 			mythread = new Thread(new ThreadStart(this.Runner));
+			CreateHandle();
 			mythread.Start();
 
 

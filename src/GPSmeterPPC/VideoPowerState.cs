@@ -19,4 +19,39 @@ namespace GPSmeterPPC
 		VideoPowerSuspend =	0x00000003,
 		VideoPowerOff =	0x00000004
 	}
+
+	/// <summary>
+	/// Switches the display through the display driver, as on Pocket PC: ExtEscape with
+	/// SETPOWERMANAGEMENT on the screen's device context.
+	/// </summary>
+	public class Video
+	{
+		private const int SETPOWERMANAGEMENT = 6147;
+
+		[DllImport("coredll.dll")]
+		private static extern IntPtr GetDC(IntPtr hwnd);
+
+		[DllImport("coredll.dll")]
+		private static extern int ReleaseDC(IntPtr hwnd, IntPtr hdc);
+
+		[DllImport("coredll.dll")]
+		private static extern int ExtEscape(IntPtr hdc, int nEscape, int cbInput, byte[] lpszInData, int cbOutput, IntPtr lpszOutData);
+
+		public static void PowerOff()
+		{
+			SetPowerState(VideoPowerState.VideoPowerOff);
+		}
+
+		private static void SetPowerState(VideoPowerState state)
+		{
+			// VIDEO_POWER_MANAGEMENT: Length, DPMSVersion, PowerState.
+			byte[] vpm = new byte[12];
+			BitConverter.GetBytes(vpm.Length).CopyTo(vpm, 0);
+			BitConverter.GetBytes(1).CopyTo(vpm, 4);
+			BitConverter.GetBytes((uint)state).CopyTo(vpm, 8);
+			IntPtr hdc = GetDC(IntPtr.Zero);
+			ExtEscape(hdc, SETPOWERMANAGEMENT, vpm.Length, vpm, 0, IntPtr.Zero);
+			ReleaseDC(IntPtr.Zero, hdc);
+		}
+	}
 }
