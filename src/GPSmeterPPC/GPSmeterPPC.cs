@@ -373,11 +373,13 @@ namespace GPSmeterPPC
 
 		/// <summary>
 		/// Closing goes through the Exit handler, so the config is saved and the port closed on
-		/// every way out.
+		/// every way out. Application.Exit raises Closing again, and that second time the handler
+		/// has already run.
 		/// </summary>
 		private void GPSmeterPPC_Closing(System.Object sender, System.ComponentModel.CancelEventArgs e)
 		{
-			this.menuItem2_Click(sender,e);
+			if(updatethread)
+				this.menuItem2_Click(sender,e);
 		}
 
 		/// <summary>
