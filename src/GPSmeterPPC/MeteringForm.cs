@@ -312,7 +312,7 @@ namespace GPSmeterPPC
 						// timestamp is added about every 60 connected seconds.
 						if (ConfigManagerClass.timestamps == tscounter)
 						{
-							AddTimestamp();
+							base.Invoke(new MethodInvoker(AddTimestamp));
 							tscounter = 0;
 						}
 					}
@@ -327,13 +327,14 @@ namespace GPSmeterPPC
 						if (ConfigManagerClass.seccounter >= 30)
 						{
 							// updateme is cleared before Close so the Closing handler skips its
-							// confirmation prompt, and this loop ends after the current pass.
+							// confirmation prompt, and this loop ends after the current pass. The
+							// notice and Close run on the UI thread.
 							updateme = false;
 							ConfigManagerClass.schon_gemessen = true;
 							// ON 2010-01-03
-							ConfigManagerClass.ShowUnregRestrictionMessageBox();
+							base.Invoke(new MethodInvoker(ConfigManagerClass.ShowUnregRestrictionMessageBox));
 							// END ON 2010-01-03
-							Close();
+							base.Invoke(new MethodInvoker(Close));
 						}
 					}
 					// END ON 2009-02-02
@@ -1115,12 +1116,14 @@ namespace GPSmeterPPC
 					e.Cancel = true;
 				else
 				{
-					mf2.Dispose();
-					// Clearing updateme ends the Runner loop after its current pass. mf2 is
-					// disposed here because menuItem1 only shows it and never disposes it.
+					// Clearing updateme ends the Runner loop after its current pass.
 					updateme = false;
 				}
 			}
+			// mf2 is disposed on every way out, the trial limit's too, because menuItem1 only
+			// shows it and never disposes it.
+			if (!e.Cancel)
+				mf2.Dispose();
 		}
 
 		// ON 2008-10-09 added Add timestamp button
