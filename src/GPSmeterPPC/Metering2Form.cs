@@ -61,7 +61,6 @@ namespace GPSmeterPPC
 			// Must be true before the thread starts, or Runner exits at once.
 			updateme=true;
 			mythread = new Thread(new ThreadStart(Runner));
-			CreateHandle();
 			mythread.Start();
 		}
 		private void SetCheckboxes()
@@ -80,12 +79,13 @@ namespace GPSmeterPPC
 		{	
 			while(updateme)
 			{
-				// When connected, the screen update is marshalled to the UI thread through Invoke.
+				// When connected, the screen update is marshalled to the UI thread through Invoke,
+				// while the form has a window: it has none until shown and none after Back.
 				// Otherwise it retries OpenPort every second, and its errors are ignored.
 				if(gpsmanager.isconnected)
 				{
 					gpsstatus_button.Enabled=true;
-					this.Invoke(new EventHandler(WorkerUpdate));
+					if(IsHandleCreated) this.Invoke(new EventHandler(WorkerUpdate));
 					System.Threading.Thread.Sleep(1000);
 				}
 				else 

@@ -334,6 +334,8 @@ namespace GPSmeterPPC
 							// ON 2010-01-03
 							base.Invoke(new MethodInvoker(ConfigManagerClass.ShowUnregRestrictionMessageBox));
 							// END ON 2010-01-03
+							// An open Timeview closes first; a close asked for beneath it is lost.
+							base.Invoke(new MethodInvoker(mf2.Close));
 							base.Invoke(new MethodInvoker(Close));
 						}
 					}
