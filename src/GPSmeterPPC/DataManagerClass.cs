@@ -519,8 +519,8 @@ namespace GPSmeterPPC
 		//export KML
 		public bool ExportToKML (string filename, string routename, string routedescription)
 		{
+			ExportProcessForm epf = new ExportProcessForm("googleearth.gif");
 			try {
-				ExportProcessForm epf = new ExportProcessForm("googleearth.gif");
 				epf.ProgressBarMinValue=0;
 				epf.Show();
 				
@@ -655,6 +655,8 @@ namespace GPSmeterPPC
 				epf.Dispose();
 			}
 			catch (Exception e) {
+				// The progress window goes with a failed export too.
+				epf.Dispose();
 				return false;
 			}
 			return true;

@@ -334,9 +334,14 @@ namespace GPSmeterPPC
 							// ON 2010-01-03
 							base.Invoke(new MethodInvoker(ConfigManagerClass.ShowUnregRestrictionMessageBox));
 							// END ON 2010-01-03
-							// An open Timeview closes first; a close asked for beneath it is lost.
+							// An open Timeview closes first. Under Mono a form beneath an open dialog
+							// ignores Close, so it is asked again until the dialog is gone.
 							base.Invoke(new MethodInvoker(mf2.Close));
-							base.Invoke(new MethodInvoker(Close));
+							while (Visible)
+							{
+								base.Invoke(new MethodInvoker(Close));
+								Thread.Sleep(1000);
+							}
 						}
 					}
 					// END ON 2009-02-02

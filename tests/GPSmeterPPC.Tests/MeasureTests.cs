@@ -145,6 +145,7 @@ namespace GPSmeterPPC.Tests
 			Assert.Equal("13.41,52.51,110.5 13.42,52.52,120", kml.SelectSingleNode("//k:LineString/k:coordinates", ns).InnerText);
 
 			Assert.False(data.ExportToKML(Path.Combine(file, "missing", "x.kml"), "Trip", ""));
+			Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), f => f is ExportProcessForm);
 		}
 	}
 }
