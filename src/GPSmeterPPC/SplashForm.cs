@@ -69,8 +69,9 @@ namespace GPSmeterPPC
 		public void SetInfotext(string newtext) {
 			info_label.Text = newtext;
 			// Repaints synchronously so the new text appears even while the caller keeps the UI
-			// thread busy.
+			// thread busy; under Mono the labels paint only when their messages are handled.
 			Refresh();
+			Application.DoEvents();
 		}
 		
 		#region Windows-Forms-Designer-Generated-Code
