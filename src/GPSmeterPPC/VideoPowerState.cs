@@ -39,16 +39,11 @@ namespace GPSmeterPPC
 
 		public static void PowerOff()
 		{
-			SetPowerState(VideoPowerState.VideoPowerOff);
-		}
-
-		private static void SetPowerState(VideoPowerState state)
-		{
 			// VIDEO_POWER_MANAGEMENT: Length, DPMSVersion, PowerState.
 			byte[] vpm = new byte[12];
 			BitConverter.GetBytes(vpm.Length).CopyTo(vpm, 0);
 			BitConverter.GetBytes(1).CopyTo(vpm, 4);
-			BitConverter.GetBytes((uint)state).CopyTo(vpm, 8);
+			BitConverter.GetBytes((uint)VideoPowerState.VideoPowerOff).CopyTo(vpm, 8);
 			IntPtr hdc = GetDC(IntPtr.Zero);
 			ExtEscape(hdc, SETPOWERMANAGEMENT, vpm.Length, vpm, 0, IntPtr.Zero);
 			ReleaseDC(IntPtr.Zero, hdc);
