@@ -42,8 +42,8 @@ namespace GPSmeterPPC.Tests
 		public void OwnerNameIsReadFromTheRegistryUpToTwoZeroBytes()
 		{
 			RegistryKey owner = Registry.CurrentUser.CreateSubKey("ControlPanel\\Owner");
-			byte[] name = Encoding.Unicode.GetBytes("Max Muster\0\0ignored");
-			owner.SetValue("Owner", name, RegistryValueKind.Binary);
+			object previous = owner.GetValue("Owner");
+			owner.SetValue("Owner", Encoding.Unicode.GetBytes("Max Muster\0\0ignored"), RegistryValueKind.Binary);
 			try
 			{
 				ConfigManagerClass.LoadConfigData();
@@ -51,10 +51,9 @@ namespace GPSmeterPPC.Tests
 			}
 			finally
 			{
-				owner.DeleteValue("Owner");
+				if (previous != null) owner.SetValue("Owner", previous, RegistryValueKind.Binary);
+				else owner.DeleteValue("Owner");
 			}
-			ConfigManagerClass.LoadConfigData();
-			Assert.Equal("", ConfigManagerClass.ownername);
 		}
 
 		[Fact]
