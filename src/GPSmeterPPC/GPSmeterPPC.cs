@@ -407,6 +407,10 @@ namespace GPSmeterPPC
 		{
 			ConfigManagerClass.SaveConfigData();
 			updatethread = false;
+			// A pass of Runner that has already started invokes once more, so its Invoke is
+			// handled here until Runner ends and clears mythread, before Exit destroys the window.
+			while(mythread != null)
+				Application.DoEvents();
 
 			if(gpsmanager.isconnected)
 				gpsmanager.ClosePort();

@@ -291,77 +291,85 @@ namespace GPSmeterPPC
 
 		private void Runner()
 		{
-			while (updateme)
+			// Closing can clear updateme and destroy the window between a check of updateme and
+			// the next Invoke, which then throws; the thread ends with the screen.
+			try
 			{
-				if (GPSmeterPPC.gpsmanager.isconnected)
+				while (updateme)
 				{
-					this.gpsstatus_button.Enabled = true;
-					// Invoke runs WorkerUpdate on the UI thread and blocks until it returns, so
-					// two updates never overlap.
-					base.Invoke(new EventHandler(this.WorkerUpdate));
-
-					Thread.Sleep(1000);
-
-					// Timestamps (when activated)
-					if (ConfigManagerClass.timestamps > 0)
+					if (GPSmeterPPC.gpsmanager.isconnected)
 					{
-						tscounter++;
-						// tscounter counts loop passes of about one second each, and only while
-						// connected. Only an exact match fires, so the menu handlers reset it to
-						// keep a new, shorter interval from being skipped past. Example: at 60, a
-						// timestamp is added about every 60 connected seconds.
-						if (ConfigManagerClass.timestamps == tscounter)
-						{
-							base.Invoke(new MethodInvoker(AddTimestamp));
-							tscounter = 0;
-						}
-					}
+						this.gpsstatus_button.Enabled = true;
+						// Invoke runs WorkerUpdate on the UI thread and blocks until it returns, so
+						// two updates never overlap.
+						base.Invoke(new EventHandler(this.WorkerUpdate));
 
-					// ON 2009-02-02
-					if (!ConfigManagerClass.IsRegistered)
-					{
-						ConfigManagerClass.seccounter++;
-						// Unregistered use ends after 30 connected passes, about 30 seconds.
-						// seccounter is static on ConfigManagerClass, so opening a new form does
-						// not reset it.
-						if (ConfigManagerClass.seccounter >= 30)
+						Thread.Sleep(1000);
+
+						// Timestamps (when activated)
+						if (ConfigManagerClass.timestamps > 0)
 						{
-							// updateme is cleared before Close so the Closing handler skips its
-							// confirmation prompt, and this loop ends after the current pass. The
-							// notice and Close run on the UI thread.
-							updateme = false;
-							ConfigManagerClass.schon_gemessen = true;
-							// ON 2010-01-03
-							base.Invoke(new MethodInvoker(ConfigManagerClass.ShowUnregRestrictionMessageBox));
-							// END ON 2010-01-03
-							// An open Timeview closes first. Under Mono a form beneath an open dialog
-							// ignores Close, so it is asked again until the dialog is gone.
-							base.Invoke(new MethodInvoker(mf2.Close));
-							while (Visible)
+							tscounter++;
+							// tscounter counts loop passes of about one second each, and only while
+							// connected. Only an exact match fires, so the menu handlers reset it to
+							// keep a new, shorter interval from being skipped past. Example: at 60, a
+							// timestamp is added about every 60 connected seconds.
+							if (ConfigManagerClass.timestamps == tscounter)
 							{
-								base.Invoke(new MethodInvoker(Close));
-								Thread.Sleep(1000);
+								base.Invoke(new MethodInvoker(AddTimestamp));
+								tscounter = 0;
 							}
 						}
-					}
-					// END ON 2009-02-02
 
-				}
-				else
-				{
-					this.gpsstatus_button.Enabled = false;
-					// Port failures are ignored so the loop keeps retrying once a second until the
-					// receiver connects or updateme is cleared.
-					try
-					{
-						GPSmeterPPC.gpsmanager.OpenPort();
-					}
-					catch (Exception)
-					{
+						// ON 2009-02-02
+						if (!ConfigManagerClass.IsRegistered)
+						{
+							ConfigManagerClass.seccounter++;
+							// Unregistered use ends after 30 connected passes, about 30 seconds.
+							// seccounter is static on ConfigManagerClass, so opening a new form does
+							// not reset it.
+							if (ConfigManagerClass.seccounter >= 30)
+							{
+								// updateme is cleared before Close so the Closing handler skips its
+								// confirmation prompt, and this loop ends after the current pass. The
+								// notice and Close run on the UI thread.
+								updateme = false;
+								ConfigManagerClass.schon_gemessen = true;
+								// ON 2010-01-03
+								base.Invoke(new MethodInvoker(ConfigManagerClass.ShowUnregRestrictionMessageBox));
+								// END ON 2010-01-03
+								// An open Timeview closes first. Under Mono a form beneath an open dialog
+								// ignores Close, so it is asked again until the dialog is gone.
+								base.Invoke(new MethodInvoker(mf2.Close));
+								while (Visible)
+								{
+									base.Invoke(new MethodInvoker(Close));
+									Thread.Sleep(1000);
+								}
+							}
+						}
+						// END ON 2009-02-02
 
 					}
-					Thread.Sleep(1000);
+					else
+					{
+						this.gpsstatus_button.Enabled = false;
+						// Port failures are ignored so the loop keeps retrying once a second until the
+						// receiver connects or updateme is cleared.
+						try
+						{
+							GPSmeterPPC.gpsmanager.OpenPort();
+						}
+						catch (Exception)
+						{
+
+						}
+						Thread.Sleep(1000);
+					}
 				}
+			}
+			catch (InvalidOperationException) when (!IsHandleCreated)
+			{
 			}
 		}
 
