@@ -77,8 +77,10 @@ namespace GPSmeterPPC
 			
 			// The fill uses the form's BackColor, so any area the image does not cover matches the
 			// rest of the form.
-			e.Graphics.FillRectangle(new SolidBrush(Color.FromArgb(200, 225, 225)), 0, 0, this.Width, this.Height);
+			using (SolidBrush fill = new SolidBrush(Color.FromArgb(200, 225, 225)))
+				e.Graphics.FillRectangle(fill, 0, 0, this.Width, this.Height);
 			e.Graphics.DrawImage(backgroundimage, 0, 0);
+			backgroundimage.Dispose();
 		}
 
 

@@ -84,6 +84,7 @@ namespace GPSmeterPPC
                 imgl = new System.Drawing.Bitmap(System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("GPSmeterPPC._graphics.waypoint.gif"));
 
 			e.Graphics.DrawImage(imgl, 0, 0);
+			imgl.Dispose();
 		}
 
 		private void InitializeComponent()

@@ -218,12 +218,13 @@ namespace GPSmeterPPC
 		/// </summary>
 		public static void SaveConfigData()
 		{
+			XmlTextWriter xw=null;
 			try
 			{
 				
 				// Written as ASCII, so values should stay plain ASCII. The file is rewritten
 				// whole, and write errors are swallowed silently.
-				XmlTextWriter xw=new XmlTextWriter(homepath+dbfile,System.Text.Encoding.ASCII );
+				xw=new XmlTextWriter(homepath+dbfile,System.Text.Encoding.ASCII );
 				xw.WriteStartElement("DORSAVIA_GPSmeterPPC_Config");
 
 				xw.WriteElementString("regcode",regcode);
@@ -255,6 +256,7 @@ namespace GPSmeterPPC
 			}
 			catch(Exception)
 			{
+				try { if(xw!=null) xw.Close(); } catch(Exception) {}
 			}
 		}
 		/// <summary>
@@ -264,6 +266,7 @@ namespace GPSmeterPPC
 		{
 
 			string lastelement;
+			XmlTextReader xr=null;
 
 			// Cleared first so a failed registry read leaves an empty name, not an earlier one.
 			ownername="";
@@ -304,7 +307,7 @@ namespace GPSmeterPPC
 			try 
 			{
 				
-				XmlTextReader xr=new XmlTextReader(homepath+dbfile );
+				xr=new XmlTextReader(homepath+dbfile );
 				// No external entities or DTDs are resolved while reading the file.
 				xr.XmlResolver=null;
 				lastelement="-";
@@ -341,7 +344,7 @@ namespace GPSmeterPPC
 			}
 			catch(Exception)
 			{
-				
+				if(xr!=null) xr.Close();
 			}
 		}
 	}

@@ -257,12 +257,14 @@ namespace GPSmeterPPC
 		private static string ConvertToEightLength(double val)
 		{
 			val = Math.Round(val,6);
-			// Same idea with six decimals; the cut keeps "dd.dddddd", nine characters.
+			// Same idea with six decimals; the cut keeps at least two integer digits, or all of
+			// them with a minus sign, e.g. "05.300000", "-12.500000" or "151.200000".
 			string ex = "00" + val + "000000";
 			ex = ex.Replace(",",".");
 			if (ex.IndexOf(".")==-1)
 				ex = "00" + val + ".000000";
-			ex = ex.Substring((ex.IndexOf(".")-2),9);
+			int start = Math.Min(ex.IndexOf(".")-2, 2);
+			ex = ex.Substring(start,ex.IndexOf(".")-start+7);
 			return ex;
 		}
 		
@@ -476,6 +478,7 @@ namespace GPSmeterPPC
 		public void AddRoutepoint (Position pos)
 		{
 			double dist = 0;
+			double gnddist = 0;
 			// The first point is measured from the start position, later ones from the last stored
 			// point.
 			if (route.Count>0) {
@@ -483,20 +486,20 @@ namespace GPSmeterPPC
 				dist = CalculateLineDistance(lastpos.latitude,lastpos.longitude,pos.latitude,pos.longitude,pos.altitude-lastpos.altitude);
 				routelength += dist;
 				overallroutelength += dist;
-				dist = CalculateDistance(lastpos.latitude,lastpos.longitude,pos.latitude,pos.longitude);
-				routelength_gnd += dist;					
-				overallroutelength_gnd += dist;
+				gnddist = CalculateDistance(lastpos.latitude,lastpos.longitude,pos.latitude,pos.longitude);
+				routelength_gnd += gnddist;					
+				overallroutelength_gnd += gnddist;
 			}
 			else {
 				dist = CalculateLineDistance(startposition.latitude,startposition.longitude,pos.latitude,pos.longitude,pos.altitude-startposition.altitude);
 				routelength += dist;
 				overallroutelength += dist;
-				dist = CalculateDistance(startposition.latitude,startposition.longitude,pos.latitude,pos.longitude);
-				routelength_gnd += dist;					
-				overallroutelength_gnd += dist;
+				gnddist = CalculateDistance(startposition.latitude,startposition.longitude,pos.latitude,pos.longitude);
+				routelength_gnd += gnddist;					
+				overallroutelength_gnd += gnddist;
 			}
-			// Only the ground distance is tested, so a purely vertical move is counted in the 3D
-			// totals but the point is not stored.
+			// The 3D distance is tested, so a purely vertical move is stored too and the next point
+			// is measured from it.
 			if (dist > 0) // avoid double track points while standstill
 				route.Add(pos);
 		}
@@ -520,6 +523,7 @@ namespace GPSmeterPPC
 		public bool ExportToKML (string filename, string routename, string routedescription)
 		{
 			ExportProcessForm epf = new ExportProcessForm("googleearth.gif");
+			XmlTextWriter xtw = null;
 			try {
 				epf.ProgressBarMinValue=0;
 				epf.Show();
@@ -530,7 +534,7 @@ namespace GPSmeterPPC
 				string posstring;
 				// Coordinates are written with points as decimal separators because KML needs
 				// them, whatever the device culture.
-				XmlTextWriter xtw = new XmlTextWriter(filename, Encoding.UTF8);
+				xtw = new XmlTextWriter(filename, Encoding.UTF8);
 				xtw.WriteStartElement("kml");
 				xtw.WriteAttributeString("xmlns","http://earth.google.com/kml/2.0");
 				xtw.WriteStartElement("Folder");
@@ -541,7 +545,7 @@ namespace GPSmeterPPC
 				if (waypoints.Count>0) {
 					epf.ProgressBarMaxValue=waypoints.Count;
 					epf.SetStatusText(LanguageManagerClass.GetText("Waypoints"));
-					xtw.WriteStartElement(LanguageManagerClass.GetText("Folder"));
+					xtw.WriteStartElement("Folder");
 					xtw.WriteElementString("name",LanguageManagerClass.GetText("Waypoints"));
 					for (int i=0;i<waypoints.Count;i++) {
 						epf.SetProgressValue(i);
@@ -579,7 +583,7 @@ namespace GPSmeterPPC
 				}
 				if (timestamps.Count>0) {
 					epf.ProgressBarMaxValue=timestamps.Count;
-					xtw.WriteStartElement(LanguageManagerClass.GetText("Folder"));
+					xtw.WriteStartElement("Folder");
 					xtw.WriteElementString("name",LanguageManagerClass.GetText("Timestamps"));
 					for (int i=0;i<timestamps.Count;i++) {
 						epf.ProgressBarMaxValue=timestamps.Count;
@@ -655,7 +659,8 @@ namespace GPSmeterPPC
 				epf.Dispose();
 			}
 			catch (Exception e) {
-				// The progress window goes with a failed export too.
+				// The file and the progress window go with a failed export too.
+				try { if (xtw != null) xtw.Close(); } catch (Exception) {}
 				epf.Dispose();
 				return false;
 			}

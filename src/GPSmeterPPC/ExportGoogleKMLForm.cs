@@ -44,6 +44,7 @@ namespace GPSmeterPPC
 				bg = new Bitmap(Assembly.GetExecutingAssembly().GetManifestResourceStream("GPSmeterPPC._graphics.export_ge_landscape.gif"));
 			else bg = new Bitmap(Assembly.GetExecutingAssembly().GetManifestResourceStream("GPSmeterPPC._graphics.export_ge.gif"));
 			e.Graphics.DrawImage(bg,0,0);
+			bg.Dispose();
 		}
 		#endregion
 

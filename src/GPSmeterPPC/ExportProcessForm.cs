@@ -45,8 +45,10 @@ namespace GPSmeterPPC
 
 			// Fills with the same colour as panel1 so any area the image leaves uncovered matches
 			// the status panel.
-			e.Graphics.FillRectangle(new SolidBrush(Color.FromArgb(200,225,225)),0,0,this.Width,this.Height);
+			using (SolidBrush fill = new SolidBrush(Color.FromArgb(200,225,225)))
+				e.Graphics.FillRectangle(fill,0,0,this.Width,this.Height);
 			e.Graphics.DrawImage(bg,0,0);
+			bg.Dispose();
 		}
 		#endregion
 

@@ -108,16 +108,16 @@ namespace GPSmeterPPC
 			if(gotfix)
 				if(PDOP<9)
 			{
-				// Once all three slots are filled, the oldest position is dropped and the newest
-				// goes into slot 0.
+				// Slots fill oldest first. Once all three are filled, the oldest position in slot 0
+				// is dropped and the newest goes into slot 2.
 				if(coordnumb==3)
 				{
-					longitude_s[2] = longitude_s[1];
-					longitude_s[1] = longitude_s[0];
-					longitude_s[0] = longitude;
-					latitude_s[2] = latitude_s[1];
-					latitude_s[1] = latitude_s[0];
-					latitude_s[0] = latitude;
+					longitude_s[0] = longitude_s[1];
+					longitude_s[1] = longitude_s[2];
+					longitude_s[2] = longitude;
+					latitude_s[0] = latitude_s[1];
+					latitude_s[1] = latitude_s[2];
+					latitude_s[2] = latitude;
 				}
 				else
 				{
@@ -237,7 +237,7 @@ namespace GPSmeterPPC
 				bytBuffer = myport.Input;
 
 				// Each byte becomes the char with the same code.
-				for(int i=0; i<inBuff; i++) buffer = buffer + Convert.ToChar(bytBuffer[i]);
+				for(int i=0; i<bytBuffer.Length; i++) buffer = buffer + Convert.ToChar(bytBuffer[i]);
 
 			}
 			catch(Exception)
@@ -264,10 +264,10 @@ namespace GPSmeterPPC
 			while(myport.IsOpen)
 			{
 				buffer = buffer + ReadSerialPort();
-				if(buffer.IndexOf("\r\n") >=0)
+				while(buffer.IndexOf("\r\n") >=0)
 				{
-					// Only one sentence is parsed per pass; the rest of the buffer waits for later
-					// passes, and a partial sentence waits until its line end arrives.
+					// Every complete sentence is parsed in this pass; a partial sentence waits until
+					// its line end arrives.
 					CurrentSentence = buffer.Substring(0,buffer.IndexOf("\r\n"));
 					myinterpreter.Parse(CurrentSentence);
 					buffer=buffer.Substring(buffer.IndexOf("\r\n")+2);
@@ -285,9 +285,11 @@ namespace GPSmeterPPC
 			get
 			{
 				double value = 0;
-				// Averages the three stored positions, e.g. 10.0, 10.3 and 10.6 give 10.3.
-				for(int i=0; i<latitude_s.Length; i++) value = value + latitude_s[i];
-				return value/latitude_s.Length;
+				// Averages the stored positions, up to three, e.g. 10.0, 10.3 and 10.6 give 10.3;
+				// with none stored, the empty slot 0 gives 0.
+				int count = Math.Max(coordnumb,1);
+				for(int i=0; i<count; i++) value = value + latitude_s[i];
+				return value/count;
 			}
 		}
 		public double Longitude
@@ -295,8 +297,9 @@ namespace GPSmeterPPC
 			get
 			{
 				double value = 0;
-				for(int i=0; i<longitude_s.Length; i++) value = value + longitude_s[i];
-				return value/longitude_s.Length;
+				int count = Math.Max(coordnumb,1);
+				for(int i=0; i<count; i++) value = value + longitude_s[i];
+				return value/count;
 			}
 		}
 		public string DOPtoString(double val)

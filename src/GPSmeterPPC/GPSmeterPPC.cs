@@ -66,7 +66,7 @@ namespace GPSmeterPPC
 		/// Loop flag for Runner; cleared only in menuItem2_Click, which also runs from Closing, so
 		/// the loop stops before the port is closed and the app exits.
 		/// </summary>
-		private bool updatethread = false;
+		private volatile bool updatethread = false;
 		private bool isconstructor = false;
 		public GPSmeterPPC()
 		{
@@ -126,6 +126,7 @@ namespace GPSmeterPPC
                 bkgr = new System.Drawing.Bitmap( Assembly.GetExecutingAssembly().GetManifestResourceStream("GPSmeterPPC._graphics.mainbg.gif"));
 
 			e.Graphics.DrawImage(bkgr,0,0);
+			bkgr.Dispose();
 		}
 
 		/// <summary>

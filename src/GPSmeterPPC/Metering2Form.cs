@@ -15,7 +15,7 @@ namespace GPSmeterPPC
 		Thread mythread;
 		
 
-		private bool updateme=false;
+		private volatile bool updateme=false;
 		public System.Windows.Forms.Label startpos;
 		public System.Windows.Forms.Label curpos;
 		public OpenNETCF.Windows.Forms.ButtonEx gpsstatus_button;
@@ -80,19 +80,26 @@ namespace GPSmeterPPC
 			while(updateme)
 			{
 				// When connected, the screen update is marshalled to the UI thread through Invoke,
-				// while the form has a window: it has none until shown and none after Back.
+				// while the form has a window: it has none until shown and none after Back. An
+				// Invoke that the window's end overtakes throws, and the pass is dropped.
 				// Otherwise it retries OpenPort every second, and its errors are ignored.
-				if(gpsmanager.isconnected)
+				try
 				{
-					gpsstatus_button.Enabled=true;
-					if(IsHandleCreated) this.Invoke(new EventHandler(WorkerUpdate));
-					System.Threading.Thread.Sleep(1000);
+					if(gpsmanager.isconnected)
+					{
+						if(IsHandleCreated) this.Invoke(new MethodInvoker(delegate { gpsstatus_button.Enabled=true; }));
+						if(IsHandleCreated) this.Invoke(new EventHandler(WorkerUpdate));
+						System.Threading.Thread.Sleep(1000);
+					}
+					else 
+					{
+						if(IsHandleCreated) this.Invoke(new MethodInvoker(delegate { gpsstatus_button.Enabled=false; }));
+						try {gpsmanager.OpenPort();} catch(Exception){}
+						System.Threading.Thread.Sleep(1000);
+					}
 				}
-				else 
+				catch(InvalidOperationException) when (!IsHandleCreated)
 				{
-					gpsstatus_button.Enabled=false;
-					try {gpsmanager.OpenPort();} catch(Exception){}
-					System.Threading.Thread.Sleep(1000);
 				}
 			}
 		}
@@ -192,6 +199,7 @@ namespace GPSmeterPPC
 			// The background image is loaded from the resource on every paint.
 			hintergrund=new Bitmap(System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("GPSmeterPPC._graphics.metering2bg_allinone.gif"));
 			e.Graphics.DrawImage(hintergrund,0,0);
+			hintergrund.Dispose();
 		}
 		private void InitializeComponent() {
 			this.startpos = new System.Windows.Forms.Label();

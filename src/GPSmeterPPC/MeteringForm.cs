@@ -83,7 +83,7 @@ namespace GPSmeterPPC
 		private System.Windows.Forms.MenuItem menuItem25;
 		// END ON 2009-11-14
 
-		private bool updateme = false;
+		private volatile bool updateme = false;
 		private double lastheading = 0.1212;
 		private int tscounter = 0;
 
@@ -299,7 +299,7 @@ namespace GPSmeterPPC
 				{
 					if (GPSmeterPPC.gpsmanager.isconnected)
 					{
-						this.gpsstatus_button.Enabled = true;
+						base.Invoke(new MethodInvoker(delegate { this.gpsstatus_button.Enabled = true; }));
 						// Invoke runs WorkerUpdate on the UI thread and blocks until it returns, so
 						// two updates never overlap.
 						base.Invoke(new EventHandler(this.WorkerUpdate));
@@ -353,7 +353,7 @@ namespace GPSmeterPPC
 					}
 					else
 					{
-						this.gpsstatus_button.Enabled = false;
+						base.Invoke(new MethodInvoker(delegate { this.gpsstatus_button.Enabled = false; }));
 						// Port failures are ignored so the loop keeps retrying once a second until the
 						// receiver connects or updateme is cleared.
 						try
@@ -541,6 +541,7 @@ namespace GPSmeterPPC
 			// is found and the bitmap cannot be created.
 			Bitmap msbkg = new Bitmap(Assembly.GetExecutingAssembly().GetManifestResourceStream("GPSmeterPPC._graphics.meteringbg_allinone.gif"));
 				e.Graphics.DrawImage(msbkg, 0, 0);
+				msbkg.Dispose();
 		}
 
 		private void Portrait()

@@ -44,6 +44,8 @@ namespace GPSmeterPPC
 		{
 			Stream str = Assembly.GetExecutingAssembly().GetManifestResourceStream("GPSmeterPPC._graphics.splash.gif");
 			Image img = new Bitmap(str);
+			// The whole form is filled first, since OnPaintBackground leaves it unpainted.
+			e.Graphics.Clear(BackColor);
 			
 			version_label.Location = new Point(Screen.PrimaryScreen.Bounds.Width/2-img.Width/2+62, Screen.PrimaryScreen.Bounds.Height/2-img.Height/2-14);
 			// For a 240x320 screen and a 200x180 image: image at (20, 55), version label at (82,
@@ -59,6 +61,9 @@ namespace GPSmeterPPC
 			                   img.Width, img.Height,
 			                   GraphicsUnit.Pixel,
 			                   imgatt);
+			imgatt.Dispose();
+			img.Dispose();
+			str.Close();
 		}
 		
 		protected override void OnPaintBackground(PaintEventArgs e)

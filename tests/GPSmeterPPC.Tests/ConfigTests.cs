@@ -1,3 +1,4 @@
+using System.Drawing;
 using System.Text;
 using Microsoft.Win32;
 using Xunit;
@@ -63,6 +64,16 @@ namespace GPSmeterPPC.Tests
 
 			Assert.False(ConfigManagerClass.SetRegistrationCode("not-a-key"));
 			Assert.False(ConfigManagerClass.IsRegistered);
+		}
+
+		[Fact]
+		public void SplashFillsItsScreenAroundTheImageWithItsColour()
+		{
+			SplashForm splash = new SplashForm();
+			Bitmap shot = new Bitmap(splash.Width, splash.Height);
+			splash.DrawToBitmap(shot, new Rectangle(0, 0, shot.Width, shot.Height));
+			Assert.Equal(splash.BackColor.ToArgb(), shot.GetPixel(1, 1).ToArgb());
+			splash.Dispose();
 		}
 
 		[Fact]

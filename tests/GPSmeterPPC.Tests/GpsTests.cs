@@ -20,7 +20,7 @@ namespace GPSmeterPPC.Tests
 			string folder = NewFolder();
 			Environment.SetEnvironmentVariable("GPSMETER_PORT_DIR", folder);
 			string rmc = Nmea("GPRMC,120000.00,A,5231.2000,N,01324.3000,E,4.5,90.0,131226,,");
-			File.WriteAllText(Path.Combine(folder, "COM7"), rmc + rmc + rmc
+			File.WriteAllText(Path.Combine(folder, "COM7"), rmc
 				+ Nmea("GPGGA,120000.00,5231.2000,N,01324.3000,E,1,08,1.0,34.5,M,,M,,")
 				+ Nmea("GPGSA,A,3,,,,,,,,,,,,,2.4,1.0,1.0"));
 			GPSDataManager_OpenNETCF gps = GPSmeterPPC.gpsmanager;

@@ -1,8 +1,10 @@
 using System;
+using System.Drawing;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
 using Xunit;
@@ -21,6 +23,10 @@ namespace GPSmeterPPC.Tests
 
 			data.AddRoutepoint(new Position(13.4, 52.501, 130));
 			Assert.Single(data.route);
+			double routelength = data.routelength;
+			data.AddRoutepoint(new Position(13.4, 52.501, 135));
+			data.AddRoutepoint(new Position(13.4, 52.501, 135));
+			Assert.Equal(routelength + 5, data.routelength, 6);
 
 			data.AddWaypoint(new Waypoint(13.4, 52.501, 130, "Waypoint 1", ""));
 			Assert.Equal(0, data.routelength);
@@ -41,6 +47,7 @@ namespace GPSmeterPPC.Tests
 			Assert.Equal("13°24.000000'E 52°31.200000'N", DataManagerClass.GetFormattedPosition(13.4, 52.52));
 			ConfigManagerClass.coordformat = "D";
 			Assert.Equal("13.400000° 52.520000°", DataManagerClass.GetFormattedPosition(13.4, 52.52));
+			Assert.Equal("151.200000° -33.850000°", DataManagerClass.GetFormattedPosition(151.2, -33.85));
 			ConfigManagerClass.coordformat = "MH";
 			Assert.Equal("JO62QM", DataManagerClass.GetFormattedPosition(13.4, 52.5));
 
@@ -94,7 +101,7 @@ namespace GPSmeterPPC.Tests
 		}
 
 		[Fact]
-		public void AutoTimestampIsAddedAfterItsInterval()
+		public void AutoTimestampIsAddedAfterItsIntervalAndStatusButtonFollowsTheConnection()
 		{
 			GPSDataManager_OpenNETCF gps = GPSmeterPPC.gpsmanager;
 			gps.isconnected = true;
@@ -105,13 +112,75 @@ namespace GPSmeterPPC.Tests
 			try
 			{
 				WaitFor(() => GPSmeterPPC.datamanager.timestamps.Count == 1, 15);
+				gps.isconnected = false;
+				WaitFor(() => !form.gpsstatus_button.Enabled, 5);
 			}
 			finally
 			{
-				typeof(MeteringForm).GetField("updateme", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, false);
-				form.Close();
-				// The screen's pollers see the cleared flag after their one-second sleep.
-				System.Threading.Thread.Sleep(1500);
+				StopPoller(form);
+				gps.isconnected = false;
+			}
+		}
+
+		/// <summary>
+		/// Ends a screen as Stop measure or Back does, without the question: its poller's pending
+		/// Invoke is handled and the poller has ended before the window goes.
+		/// </summary>
+		private static void StopPoller(Form form)
+		{
+			BindingFlags own = BindingFlags.NonPublic | BindingFlags.Instance;
+			Thread poller = (Thread)form.GetType().GetField("mythread", own).GetValue(form);
+			form.GetType().GetField("updateme", own).SetValue(form, false);
+			WaitFor(() => !poller.IsAlive, 5);
+			form.Close();
+			// The measuring screen's Timeview sees its cleared flag after its one-second sleep.
+			Thread.Sleep(1500);
+		}
+
+		[Fact]
+		public void AccuracyBarFollowsPdopAndRedrawsWhenItsValueChanges()
+		{
+			GPSDataManager_OpenNETCF gps = GPSmeterPPC.gpsmanager;
+			gps.isconnected = true;
+			gps.gotfix = true;
+			gps.PDOP = 2.4;
+			MyProgressBar bar = new MyProgressBar();
+			bar.CreateControl();
+			ConfigManagerClass.SetSignalStrengthBar(bar);
+			Assert.Equal(8, bar.Value);
+			Assert.Equal(Color.FromArgb(0, 255, 0), bar.ForeColor);
+
+			bool redrawn = false;
+			bar.Invalidated += (s, e) => redrawn = true;
+			gps.PDOP = 4.4;
+			ConfigManagerClass.SetSignalStrengthBar(bar);
+			Assert.Equal(6, bar.Value);
+			Assert.True(redrawn);
+			bar.Dispose();
+		}
+
+		[Fact]
+		public void TimeviewShowsTheAverageSpeedOfStageAndTrip()
+		{
+			GPSDataManager_OpenNETCF gps = GPSmeterPPC.gpsmanager;
+			gps.isconnected = true;
+			gps.gotfix = true;
+			DataManagerClass data = GPSmeterPPC.datamanager;
+			data.startdatetime = DateTime.Now.AddSeconds(-1000);
+			data.routelength_gnd = 10000;
+			data.overallroutelength_gnd = 20000;
+			Metering2Form form = new Metering2Form();
+			form.Show();
+			try
+			{
+				WaitFor(() => form.Controls.OfType<Label>().Any(l => l.Text == "36 km/h"), 5);
+				Assert.Contains(form.Controls.OfType<Label>(), l => l.Text == "72 km/h");
+				gps.isconnected = false;
+				WaitFor(() => !form.gpsstatus_button.Enabled, 5);
+			}
+			finally
+			{
+				StopPoller(form);
 				gps.isconnected = false;
 			}
 		}
@@ -127,7 +196,7 @@ namespace GPSmeterPPC.Tests
 			data.AddTimestamp(new Timestamp(13.41, 52.51, 110.5));
 			data.AddTimestamp(new Timestamp(13.42, 52.52, 120));
 			string file = Path.Combine(NewFolder(), "trip.kml");
-			System.Threading.Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+			Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
 
 			Assert.True(data.ExportToKML(file, "Trip", "A <b>walk</b>"));
 

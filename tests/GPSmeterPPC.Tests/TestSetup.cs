@@ -9,12 +9,14 @@ namespace GPSmeterPPC.Tests
 {
 	/// <summary>
 	/// Puts the program's statics where GPSmeterPPC's constructor leaves them, with the
-	/// invariant culture so formatted numbers compare the same on any machine.
+	/// invariant culture so formatted numbers compare the same on any machine. A control used
+	/// from a thread other than its own throws, as under a debugger.
 	/// </summary>
 	public abstract class ProgramState
 	{
 		protected ProgramState()
 		{
+			System.Windows.Forms.Control.CheckForIllegalCrossThreadCalls = true;
 			CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
 			System.Threading.Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
 			LanguageManagerClass.LoadLocalizations();
