@@ -87,7 +87,6 @@ namespace GPSmeterPPC
 				{
 					if(gpsmanager.isconnected)
 					{
-						if(IsHandleCreated) this.Invoke(new MethodInvoker(delegate { gpsstatus_button.Enabled=true; }));
 						if(IsHandleCreated) this.Invoke(new EventHandler(WorkerUpdate));
 						System.Threading.Thread.Sleep(1000);
 					}
@@ -106,6 +105,7 @@ namespace GPSmeterPPC
 		public void WorkerUpdate(object sender, System.EventArgs e)
 		{
 			try {
+				gpsstatus_button.Enabled=true;
 				ConfigManagerClass.SetGPSStatusButton(this.gpsstatus_button);
 				UpdateStartPosition();
 		

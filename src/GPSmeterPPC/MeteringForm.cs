@@ -299,7 +299,6 @@ namespace GPSmeterPPC
 				{
 					if (GPSmeterPPC.gpsmanager.isconnected)
 					{
-						base.Invoke(new MethodInvoker(delegate { this.gpsstatus_button.Enabled = true; }));
 						// Invoke runs WorkerUpdate on the UI thread and blocks until it returns, so
 						// two updates never overlap.
 						base.Invoke(new EventHandler(this.WorkerUpdate));
@@ -393,6 +392,7 @@ namespace GPSmeterPPC
 			// pass.
 			try
 			{
+				this.gpsstatus_button.Enabled = true;
 				ConfigManagerClass.SetGPSStatusButton(this.gpsstatus_button);
 
 				// Update startposition if it has changed
