@@ -45,11 +45,6 @@ namespace OpenNETCF.IO.Serial
 			get { return isopen; }
 		}
 
-		public int InBufferCount
-		{
-			get { lock (inbuffer) return inbuffer.Count; }
-		}
-
 		/// <summary>
 		/// Takes everything buffered so far.
 		/// </summary>

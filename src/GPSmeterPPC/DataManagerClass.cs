@@ -154,8 +154,7 @@ namespace GPSmeterPPC
 			// longitude 13.4, latitude 52.5 gives "JO62".
 			string s = "" + (char)(la1 + 65) + (char)(lb1 + 65) + (char)(la2 + 48) + (char)(lb2 + 48);
 			// Subsquare letters take the fraction left inside the square, split into 24 steps.
-			string t = s + (char) (((int)((lo - la2) * 24)) + 65) + (char) (((int)((la - lb2) * 24)) + 65);
-			return t;
+			return s + (char) (((int)((lo - la2) * 24)) + 65) + (char) (((int)((la - lb2) * 24)) + 65);
 		}
 		
 		public static string Longitude2DMS(double val)
@@ -466,8 +465,7 @@ namespace GPSmeterPPC
 				double  hr = CalculateDistance(lat1,long1,lat2,long2);
 				// Straight line through space: ground distance and height change as the legs of a
 				// right triangle.
-				double  d = Math.Sqrt(hr * hr + altdiff * altdiff);
-				return d;
+				return Math.Sqrt(hr * hr + altdiff * altdiff);
 			}
 			catch (Exception e) {
 				return 0;

@@ -201,8 +201,7 @@ namespace GPSmeterPPC
 							Cursor.Current = Cursors.Default;
 							Cursor.Hide(); 
 							isconnecting=false;
-							Exception ex = new Exception("Failed to open Port!");
-							throw ex;
+							throw new Exception("Failed to open Port!");
 						}
 					}
 				}
@@ -213,8 +212,7 @@ namespace GPSmeterPPC
 					Cursor.Hide(); 
 					isconnecting=false;
 
-					Exception newex = new Exception("Failed to open Port!\n"+ex.ToString());
-					throw newex;
+					throw new Exception("Failed to open Port!\n"+ex.ToString());
 
 				}
 				Cursor.Current = Cursors.Default;
@@ -231,10 +229,7 @@ namespace GPSmeterPPC
 
 			try
 			{
-				int inBuff = myport.InBufferCount;
-
-				byte[] bytBuffer = new byte[inBuff];
-				bytBuffer = myport.Input;
+				byte[] bytBuffer = myport.Input;
 
 				// Each byte becomes the char with the same code.
 				for(int i=0; i<bytBuffer.Length; i++) buffer = buffer + Convert.ToChar(bytBuffer[i]);

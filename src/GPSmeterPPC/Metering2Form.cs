@@ -156,8 +156,7 @@ namespace GPSmeterPPC
 				// The bearing is shown only while moving, because it has no meaning at standstill.
 				if(curspeed>0)
 				{
-					double heading=gpsmanager.Bearing;
-					this.headingvalue_label.Text = "" + heading + "°"; 
+					this.headingvalue_label.Text = gpsmanager.Bearing + "°"; 
 				}
 				else this.headingvalue_label.Text = "STOP"; 
 			}
@@ -195,9 +194,8 @@ namespace GPSmeterPPC
 		
 		protected override void OnPaintBackground(PaintEventArgs e)
 		{
-			Image hintergrund=null;
 			// The background image is loaded from the resource on every paint.
-			hintergrund=new Bitmap(System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("GPSmeterPPC._graphics.metering2bg_allinone.gif"));
+			Image hintergrund=new Bitmap(System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("GPSmeterPPC._graphics.metering2bg_allinone.gif"));
 			e.Graphics.DrawImage(hintergrund,0,0);
 			hintergrund.Dispose();
 		}
