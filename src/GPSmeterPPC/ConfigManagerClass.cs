@@ -109,7 +109,7 @@ namespace GPSmeterPPC
 			// connection and a fix the button shows "-" in red whatever PDOP holds.
 			if(gpsmanager.isconnected && gpsmanager.gotfix)
 			{
-				gpsstatus_button.Text = "" + gpsmanager.Satellites  + "";
+				gpsstatus_button.Text = "" + gpsmanager.Satellites;
 				if(gpsmanager.PDOP>=9)
 				{
 					gpsstatus_button.BackgroundImage = gpssignal_FAIL;

@@ -93,9 +93,9 @@ namespace GPSmeterPPC
 
 			// The 500000 m false easting keeps eastings positive on both sides of the central
 			// meridian.
-			UTMEasting = (double)(k0 * N1 * (A+(1-T1+C1)*A*A*A/6 + (5-18*T1+T1*T1+72*C1-58*eccSquared2)*A*A*A*A*A/120) + 500000.0);
+			UTMEasting = k0 * N1 * (A+(1-T1+C1)*A*A*A/6 + (5-18*T1+T1*T1+72*C1-58*eccSquared2)*A*A*A*A*A/120) + 500000.0;
 
-			UTMNorthing = (double)(k0 * (M+N1*Math.Tan(LatRad)*(A*A/2+(5-T1+9*C1+4*C1*C1)*A*A*A*A/24 + (61-58*T1+T1*T1+600*C1-330*eccSquared2)*A*A*A*A*A*A/720)));
+			UTMNorthing = k0 * (M+N1*Math.Tan(LatRad)*(A*A/2+(5-T1+9*C1+4*C1*C1)*A*A*A*A/24 + (61-58*T1+T1*T1+600*C1-330*eccSquared2)*A*A*A*A*A*A/720));
 			if (Lat < 0)
 				UTMNorthing += 10000000; //10000000 meter offset for southern hemisphere
 

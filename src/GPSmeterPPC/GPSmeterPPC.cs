@@ -92,7 +92,7 @@ namespace GPSmeterPPC
 			comboBox1.SelectedItem = gpsmanager.SerialPort;
 			// The combo holds strings, so the baud is turned into text to match an item such as
 			// "4800"; a value that is not listed leaves the selection empty.
-			comboBox2.SelectedItem = gpsmanager.BaudRate.ToString() + "";
+			comboBox2.SelectedItem = gpsmanager.BaudRate.ToString();
             buttonEx1.ForeColor = ConfigManagerClass.ButtonForeColor;
 			buttonEx1.BackColor = ConfigManagerClass.ButtonBackColor;
 			isconstructor = false;

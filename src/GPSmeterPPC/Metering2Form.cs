@@ -125,14 +125,14 @@ namespace GPSmeterPPC
 				// 100 s gives 1000 / 51.4 ≈ 19.46 before formatting. The guard avoids dividing by
 				// zero time.
 				if(tss.TotalSeconds>0) calcspeed= datamanager.routelength_gnd/ (0.514*tss.TotalSeconds);
-				this.label7.Text="" + DataManagerClass.FormatSpeedView(calcspeed) +"";
+				this.label7.Text=DataManagerClass.FormatSpeedView(calcspeed);
 				
 				tss=(System.DateTime.Now - datamanager.startdatetime);
 				this.label9.Text=""+tss;
 				calcspeed=0;
 				// Same formula as the stage, using overall distance since the trip start.
 				if(tss.TotalSeconds>0) calcspeed= datamanager.overallroutelength_gnd/ (0.514*tss.TotalSeconds);
-				this.label8.Text="" + DataManagerClass.FormatSpeedView(calcspeed) +"";
+				this.label8.Text=DataManagerClass.FormatSpeedView(calcspeed);
 				
 				double curspeed=gpsmanager.Speed;
 		
