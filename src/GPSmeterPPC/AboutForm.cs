@@ -77,7 +77,7 @@ namespace GPSmeterPPC
 			
 			// The fill uses the form's BackColor, so any area the image does not cover matches the
 			// rest of the form.
-			using (SolidBrush fill = new SolidBrush(Color.FromArgb(200, 225, 225)))
+			using (SolidBrush fill = new SolidBrush(this.BackColor))
 				e.Graphics.FillRectangle(fill, 0, 0, this.Width, this.Height);
 			e.Graphics.DrawImage(backgroundimage, 0, 0);
 			backgroundimage.Dispose();

@@ -144,10 +144,10 @@ namespace GPSmeterPPC
 				// The bar runs inverse to PDOP. PDOP 2.4 gives 8, PDOP 9.6 rounds to 0 and is
 				// clamped to 1, and PDOP above 10 becomes a full red bar.
 				mpb.Value=(int) Math.Round(10.0-gpsmanager.PDOP);
-				if(mpb.Value<1) mpb.Value=1;
+				if(mpb.Value<mpb.Minimum) mpb.Value=mpb.Minimum;
 				if(gpsmanager.PDOP>=9) 
 				{
-					if(gpsmanager.PDOP>10) mpb.Value=10;
+					if(gpsmanager.PDOP>10) mpb.Value=mpb.Maximum;
 					mpb.ForeColor = Color.Red;
 				}
 				else if(gpsmanager.PDOP>=7) mpb.ForeColor = Color.Yellow;

@@ -45,7 +45,7 @@ namespace GPSmeterPPC
 
 			// Fills with the same colour as panel1 so any area the image leaves uncovered matches
 			// the status panel.
-			using (SolidBrush fill = new SolidBrush(Color.FromArgb(200,225,225)))
+			using (SolidBrush fill = new SolidBrush(this.panel1.BackColor))
 				e.Graphics.FillRectangle(fill,0,0,this.Width,this.Height);
 			e.Graphics.DrawImage(bg,0,0);
 			bg.Dispose();

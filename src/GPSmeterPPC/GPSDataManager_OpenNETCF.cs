@@ -110,7 +110,7 @@ namespace GPSmeterPPC
 			{
 				// Slots fill oldest first. Once all three are filled, the oldest position in slot 0
 				// is dropped and the newest goes into slot 2.
-				if(coordnumb==3)
+				if(coordnumb==latitude_s.Length)
 				{
 					longitude_s[0] = longitude_s[1];
 					longitude_s[1] = longitude_s[2];
