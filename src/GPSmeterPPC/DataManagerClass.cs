@@ -144,17 +144,17 @@ namespace GPSmeterPPC
 			// Shifts both axes to start at zero: 20-degree by 10-degree fields, then 2 by 1 degree
 			// squares, then 24 subsquares in each.
 			la = (la + 90) / 10;
-			int la1 = (int)lo;
-			int lb1 = (int)la;
-			lo = (lo - la1) * 10;
-			la = (la - lb1) * 10;
-			int la2 = (int)lo;
-			int lb2 = (int)la;
+			int lo1 = (int)lo;
+			int la1 = (int)la;
+			lo = (lo - lo1) * 10;
+			la = (la - la1) * 10;
+			int lo2 = (int)lo;
+			int la2 = (int)la;
 			// Fields become letters from 'A' (65) and squares become digits from '0' (48); e.g.
 			// longitude 13.4, latitude 52.5 gives "JO62".
-			string s = "" + (char)(la1 + 65) + (char)(lb1 + 65) + (char)(la2 + 48) + (char)(lb2 + 48);
+			string s = "" + (char)(lo1 + 65) + (char)(la1 + 65) + (char)(lo2 + 48) + (char)(la2 + 48);
 			// Subsquare letters take the fraction left inside the square, split into 24 steps.
-			return s + (char) (((int)((lo - la2) * 24)) + 65) + (char) (((int)((la - lb2) * 24)) + 65);
+			return s + (char) (((int)((lo - lo2) * 24)) + 65) + (char) (((int)((la - la2) * 24)) + 65);
 		}
 		
 		public static string Longitude2DMS(double val)

@@ -112,13 +112,13 @@ namespace GPSmeterPPC
 				DateTime now=System.DateTime.Now;
 				this.label3.Text=(now.ToShortDateString() + "\n" +now.ToLongTimeString());
 				
-				DateTime endpos;
+				DateTime stagestart;
 				// The stage starts at the newest waypoint, or at the trip start if there are no
 				// waypoints yet.
-				if(datamanager.waypoints.Count>0) endpos=((Waypoint)datamanager.waypoints[datamanager.waypoints.Count-1]).datetime;
-				else endpos=datamanager.startdatetime;
+				if(datamanager.waypoints.Count>0) stagestart=((Waypoint)datamanager.waypoints[datamanager.waypoints.Count-1]).datetime;
+				else stagestart=datamanager.startdatetime;
 				
-				TimeSpan tss=(System.DateTime.Now - endpos);
+				TimeSpan tss=(System.DateTime.Now - stagestart);
 				this.label6.Text=""+tss;
 				double calcspeed=0;
 				// Average speed is distance divided by (0.514 × seconds). For example, 1000 over

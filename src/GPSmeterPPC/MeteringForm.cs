@@ -994,16 +994,16 @@ namespace GPSmeterPPC
 						hoehendiff = GPSmeterPPC.gpsmanager.Altitude - GPSmeterPPC.datamanager.startposition.altitude;
 					}
 
-					Position thiswaypoint;
+					Position legstart;
 					// The leg runs to the waypoint just added, including its altitude change. It
 					// starts at the previous waypoint, or at the start position for the first
 					// waypoint.
 					if (GPSmeterPPC.datamanager.waypoints.Count > 1)
-						thiswaypoint = (Position)GPSmeterPPC.datamanager.waypoints[GPSmeterPPC.datamanager.waypoints.Count - 2];
+						legstart = (Position)GPSmeterPPC.datamanager.waypoints[GPSmeterPPC.datamanager.waypoints.Count - 2];
 					else
-						thiswaypoint = GPSmeterPPC.datamanager.startposition;
+						legstart = GPSmeterPPC.datamanager.startposition;
 					Waypoint lastwaypoint = (Waypoint)GPSmeterPPC.datamanager.waypoints[GPSmeterPPC.datamanager.waypoints.Count - 1];
-					double partialrouteLength = GPSmeterPPC.datamanager.CalculateLineDistance(thiswaypoint.latitude, thiswaypoint.longitude, lastwaypoint.latitude, lastwaypoint.longitude, lastwaypoint.altitude - thiswaypoint.altitude);
+					double partialrouteLength = GPSmeterPPC.datamanager.CalculateLineDistance(legstart.latitude, legstart.longitude, lastwaypoint.latitude, lastwaypoint.longitude, lastwaypoint.altitude - legstart.altitude);
 					// Add waypoint indicator
 					
 					// ON 2009-02-23
