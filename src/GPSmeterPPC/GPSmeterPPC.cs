@@ -16,7 +16,7 @@ namespace GPSmeterPPC
 
 		private void ReformatForm()
 		{
-			buttonEx1.Text = LanguageManagerClass.GetText("Connect to GPS");
+			connect_button.Text = LanguageManagerClass.GetText("Connect to GPS");
 
 			this.menuItem1.Text = LanguageManagerClass.GetText("Menu");
 			this.menuItem6.Text = LanguageManagerClass.GetText("Registration");
@@ -56,7 +56,7 @@ namespace GPSmeterPPC
 		private System.Windows.Forms.ComboBox comboBox2;
 		private System.Windows.Forms.Label label2;
 		private System.Windows.Forms.Label label1;
-        private System.Windows.Forms.Button buttonEx1;
+        private System.Windows.Forms.Button connect_button;
         private System.Windows.Forms.MenuItem menuItem11;
         private System.Windows.Forms.Label label3;
         private System.Windows.Forms.Panel panel1;
@@ -93,8 +93,8 @@ namespace GPSmeterPPC
 			// The combo holds strings, so the baud is turned into text to match an item such as
 			// "4800"; a value that is not listed leaves the selection empty.
 			comboBox2.SelectedItem = gpsmanager.BaudRate.ToString();
-            buttonEx1.ForeColor = ConfigManagerClass.ButtonForeColor;
-			buttonEx1.BackColor = ConfigManagerClass.ButtonBackColor;
+            connect_button.ForeColor = ConfigManagerClass.ButtonForeColor;
+			connect_button.BackColor = ConfigManagerClass.ButtonBackColor;
 			isconstructor = false;
 
 			updatethread = true;
@@ -154,12 +154,12 @@ namespace GPSmeterPPC
 		{
 			if(gpsmanager.isconnected)
 			{
-				buttonEx1.Text = LanguageManagerClass.GetText("Disconnect GPS");
+				connect_button.Text = LanguageManagerClass.GetText("Disconnect GPS");
 				gpsstatus_button.Enabled=true;
 			}
 			else
 			{
-				buttonEx1.Text = LanguageManagerClass.GetText("Connect to GPS");
+				connect_button.Text = LanguageManagerClass.GetText("Connect to GPS");
 				gpsstatus_button.Enabled=false;
 			}
 
@@ -181,7 +181,7 @@ namespace GPSmeterPPC
 			this.menuItem2 = new System.Windows.Forms.MenuItem();
 			this.reg_label = new System.Windows.Forms.Label();
 			this.version_label = new System.Windows.Forms.Label();
-			this.buttonEx1 = new System.Windows.Forms.Button();
+			this.connect_button = new System.Windows.Forms.Button();
 			this.comboBox1 = new System.Windows.Forms.ComboBox();
 			this.comboBox2 = new System.Windows.Forms.ComboBox();
 			this.label2 = new System.Windows.Forms.Label();
@@ -247,15 +247,15 @@ namespace GPSmeterPPC
 			this.version_label.Text = "Version 3.1";
 			this.version_label.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
 			// 
-			// buttonEx1
+			// connect_button
 			// 
-			this.buttonEx1.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(125)), ((System.Byte)(150)), ((System.Byte)(150)));
-			this.buttonEx1.Font = new System.Drawing.Font("Tahoma", 8.25F, System.Drawing.FontStyle.Regular);
-			this.buttonEx1.ForeColor = System.Drawing.Color.Black;
-			this.buttonEx1.Location = new System.Drawing.Point(11, 126);
-			this.buttonEx1.Size = new System.Drawing.Size(218, 35);
-			this.buttonEx1.Text = "GPS Verbindung aufbauen";
-			this.buttonEx1.Click += new System.EventHandler(this.buttonEx1_Click);
+			this.connect_button.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(125)), ((System.Byte)(150)), ((System.Byte)(150)));
+			this.connect_button.Font = new System.Drawing.Font("Tahoma", 8.25F, System.Drawing.FontStyle.Regular);
+			this.connect_button.ForeColor = System.Drawing.Color.Black;
+			this.connect_button.Location = new System.Drawing.Point(11, 126);
+			this.connect_button.Size = new System.Drawing.Size(218, 35);
+			this.connect_button.Text = "GPS Verbindung aufbauen";
+			this.connect_button.Click += new System.EventHandler(this.connect_button_Click);
 			// 
 			// comboBox1
 			// 
@@ -357,7 +357,7 @@ namespace GPSmeterPPC
 			this.Controls.Add(this.label2);
 			this.Controls.Add(this.label1);
 			this.Controls.Add(this.dorsavia_button);
-			this.Controls.Add(this.buttonEx1);
+			this.Controls.Add(this.connect_button);
 			this.Controls.Add(this.gpsstatus_button);
 			this.Menu = this.mainMenu1;
 			this.MinimizeBox = false;
@@ -387,7 +387,7 @@ namespace GPSmeterPPC
 		/// Toggles the connection; a failed open is reported rather than thrown, and the poller
 		/// updates the label.
 		/// </summary>
-		private void buttonEx1_Click(object sender, System.EventArgs e)
+		private void connect_button_Click(object sender, System.EventArgs e)
 		{
 			if(gpsmanager.isconnected)
 				gpsmanager.ClosePort();

@@ -27,7 +27,7 @@ namespace GPSmeterPPC
 		public System.Windows.Forms.Label curpos;
 		public ButtonEx gpsstatus_button;
 		private System.Windows.Forms.Label label1;
-		private System.Windows.Forms.Button buttonEx2;
+		private System.Windows.Forms.Button waypoint_button;
 		public System.Windows.Forms.Label startheight_label;
 		public System.Windows.Forms.Label curheight_label;
 		private System.Windows.Forms.MainMenu mainMenu1;
@@ -130,7 +130,7 @@ namespace GPSmeterPPC
 
 			this.routediff_label.Text = LanguageManagerClass.GetText("Beeline");
 
-			this.buttonEx2.Text = LanguageManagerClass.GetText("Add waypoint");
+			this.waypoint_button.Text = LanguageManagerClass.GetText("Add waypoint");
 			this.menuItem1.Text = LanguageManagerClass.GetText("Timeview");
 			this.menuItem24.Text = LanguageManagerClass.GetText("Reset");
 			this.label1.Text = LanguageManagerClass.GetText("Route");
@@ -171,8 +171,8 @@ namespace GPSmeterPPC
 			// END ON 2008-08-20
 			// ON 2008-10-14
 
-			this.buttonEx2.ForeColor = ConfigManagerClass.ButtonForeColor;
-			this.buttonEx2.BackColor = ConfigManagerClass.ButtonBackColor;
+			this.waypoint_button.ForeColor = ConfigManagerClass.ButtonForeColor;
+			this.waypoint_button.BackColor = ConfigManagerClass.ButtonBackColor;
 			this.button1.ForeColor = ConfigManagerClass.ButtonForeColor;
 			this.button1.BackColor = ConfigManagerClass.ButtonBackColor;
 
@@ -617,7 +617,7 @@ namespace GPSmeterPPC
 			this.routelenvalue_label = new System.Windows.Forms.Label();
 			this.speedvalue_label = new System.Windows.Forms.Label();
 			this.headingvalue_label = new System.Windows.Forms.Label();
-			this.buttonEx2 = new System.Windows.Forms.Button();
+			this.waypoint_button = new System.Windows.Forms.Button();
 			this.button1 = new System.Windows.Forms.Button();
 			this.listBox1 = new System.Windows.Forms.ListBox();
 			this.gpsstatus_button = new OpenNETCF.Windows.Forms.ButtonEx();
@@ -907,13 +907,13 @@ namespace GPSmeterPPC
 			headingvalue_label.Text = "2000km";
 			headingvalue_label.TextAlign = System.Drawing.ContentAlignment.TopRight;
 			// 
-			// buttonEx2
+			// waypoint_button
 			// 
-			this.buttonEx2.BackColor = System.Drawing.Color.FromArgb(200, 100, 50);
-			this.buttonEx2.Location = new System.Drawing.Point(3, 154);
-			this.buttonEx2.Size = new System.Drawing.Size(116, 30);
-			this.buttonEx2.Text = "+ Wegpunkt";
-			this.buttonEx2.Click += new System.EventHandler(this.buttonEx2_Click);
+			this.waypoint_button.BackColor = System.Drawing.Color.FromArgb(200, 100, 50);
+			this.waypoint_button.Location = new System.Drawing.Point(3, 154);
+			this.waypoint_button.Size = new System.Drawing.Size(116, 30);
+			this.waypoint_button.Text = "+ Wegpunkt";
+			this.waypoint_button.Click += new System.EventHandler(this.waypoint_button_Click);
 			// 
 			// button1
 			// 
@@ -955,7 +955,7 @@ namespace GPSmeterPPC
 			this.Controls.Add(label2);
 			this.Controls.Add(curheight_label);
 			this.Controls.Add(startheight_label);
-			this.Controls.Add(this.buttonEx2);
+			this.Controls.Add(this.waypoint_button);
 			this.Controls.Add(label1);
 			this.Controls.Add(curpos);
 			this.Controls.Add(startpos);
@@ -969,7 +969,7 @@ namespace GPSmeterPPC
 		}
 		#endregion
 		
-		private void buttonEx2_Click(object sender, System.EventArgs e)
+		private void waypoint_button_Click(object sender, System.EventArgs e)
 		{
 			if (GPSmeterPPC.gpsmanager.gotfix)
 			{
