@@ -87,7 +87,7 @@ namespace GPSmeterPPC
 			// 
 			// saveFileDialog1
 			// 
-			this.saveFileDialog1.Filter = "Google Earth|*.klm";
+			this.saveFileDialog1.Filter = "Google Earth|*.kml";
 			// 
 			// label1
 			// 
